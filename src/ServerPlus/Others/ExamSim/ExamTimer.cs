@@ -1,0 +1,5 @@
+namespace ServerPlus
+{
+    public delegate void TickEvent(long millisUntilFinished);
+    public delegate void FinishEvent();
+}
