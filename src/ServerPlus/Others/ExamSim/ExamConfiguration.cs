@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Diagnostics;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;

@@ -1,0 +1,9 @@
+using Android.App;
+
+namespace ServerPlus
+{
+    [Activity(Label = "ModeActivity")]
+    public class ModeActivity : Activity
+    {
+    }
+}
