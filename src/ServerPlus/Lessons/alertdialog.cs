@@ -70,10 +70,7 @@ namespace ServerPlus
 
         private void later_Click(object sender, EventArgs e)
         {
-            var datetime = DateTime.Now;
-            string t1 = datetime.ToShortTimeString();
-            datetime = DateTime.Now;
-            datetime = datetime.AddHours(2);
+            var datetime = DateTime.Now.AddHours(2);
             RemindLater(datetime.ToShortTimeString());
             Finish();
             Process.KillProcess(Process.MyPid());
