@@ -56,18 +56,18 @@ namespace ServerPlus
         public override void OnBackPressed()
         {
             connection.Close();
-            Intent ExamActivity = new Intent(this, typeof(ModeActivity));
-            ExamActivity.PutExtra("cid", cid);
-            StartActivity(ExamActivity);
+            Intent modeIntent = new Intent(this, typeof(ModeActivity));
+            modeIntent.PutExtra("cid", cid);
+            StartActivity(modeIntent);
             Finish();
         }
 
         void cmdclose_Click(object sender, EventArgs e)
         {
             connection.Close();
-            Intent ExamActivity = new Intent(this, typeof(ModeActivity));
-            ExamActivity.PutExtra("cid", cid);
-            StartActivity(ExamActivity);
+            Intent modeIntent = new Intent(this, typeof(ModeActivity));
+            modeIntent.PutExtra("cid", cid);
+            StartActivity(modeIntent);
             Finish();
 
 
