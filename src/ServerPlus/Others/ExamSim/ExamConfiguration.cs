@@ -79,7 +79,7 @@ namespace ServerPlus
             int.TryParse(NumQ.Text, out q);
             int lim = GetTotalQues();
             int.TryParse(TimeExam.Text, out minutesT);
-            int daTi = minutesT * 60000;
+            int maxTime = minutesT * 60000;
 
             if (q < 40)
             {
@@ -97,7 +97,7 @@ namespace ServerPlus
                 return;
             }
 
-            UpdateAdminConfig(q,daTi);
+            UpdateAdminConfig(q,maxTime);
             Toast.MakeText(this, "Configuration updated", ToastLength.Long).Show();
 
         }
